@@ -1,0 +1,9 @@
+namespace Battle_Royale
+{
+    /// <summary>
+    /// APC controller that adds nothing beyond BaseVehicleController.
+    /// </summary>
+    public class APCController : BaseVehicleController
+    {
+    }
+}

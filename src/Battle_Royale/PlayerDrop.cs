@@ -1,0 +1,6 @@
+namespace Battle_Royale
+{
+    public class PlayerDrop : BaseDrop
+    {
+    }
+}

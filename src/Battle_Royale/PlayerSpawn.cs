@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+
+
+namespace Battle_Royale
+{
+    public class PlayerSpawn : MonoBehaviour
+    {
+    }
+}

@@ -1,4 +1,3 @@
-using Battle_Royale.Analytics;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Battle_Royale.Analytics;
 
 namespace Battle_Royale {
     public class BaseVehicle : Photon.PunBehaviour, IPunObservable, ITarget, IVehicle, ICameraHolder, IMapItemSpawnPointUser, Assets.Battle_Royale.Scripts.Weapon.IDamageable {

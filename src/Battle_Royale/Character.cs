@@ -7,7 +7,6 @@ namespace Battle_Royale
   using Assets.Battle_Royale.Scripts.Player;
   using Assets.Battle_Royale.Scripts.UI.Battle;
   using UnityEngine;
-  using UnityStandardAssets.CrossPlatformInput;
 
 	public class Character : PhotonObj, IPunObservable, ITarget, IAttacker, IMapItemSpawnPointUser
 	{

@@ -1,5 +1,3 @@
-using Cinemachine;
-using FullSerializer;
 using UnityEngine;
 
 namespace Battle_Royale

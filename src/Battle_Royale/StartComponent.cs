@@ -1,5 +1,4 @@
 using Battle_Royale;
-using Cyvetia.Utils.Pool;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Cyvetia.Utils.Tween;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Cyvetia.Utils.Pool;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Scripts.Models.Server;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Battle_Royale.Scripts.UI;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Debug writes the engine's log lines to standard error.
+// Stand-in for the Unity engine: Debug writes the engine's log lines to standard error;
+// UnityException.
 using System;
 
 namespace UnityEngine
@@ -14,6 +15,13 @@ namespace UnityEngine
 		private static void Write(string kind, object message)
 		{
 			Console.Error.WriteLine(kind + message);
+		}
+	}
+
+	public class UnityException : Exception
+	{
+		public UnityException(string message) : base(message)
+		{
 		}
 	}
 }

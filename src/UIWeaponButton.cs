@@ -12,6 +12,7 @@ public class UIWeaponButton : UIShopTabButton
 
         OnClick -= OnClickAction;
         OnClick += OnClickAction;
+        GetComponentInParent<UIWeaponSkins>().OnWeaponButtonTap += OnWeaponButtonTap;
 
         icon.sprite = Boot.Data.Weapons.GetWeaponById(weaponID).View.icon;
     }
@@ -24,6 +25,11 @@ public class UIWeaponButton : UIShopTabButton
     private void OnClickAction(ButtonAdvanced button)
     {
         ((MapLobby)Boot.Map).SetWeapon(weaponID);
+        // The screen lists this weapon's skins; the other weapon buttons let go of their selection.
+        UIWeaponSkins weaponSkins = GetComponentInParent<UIWeaponSkins>();
+        weaponSkins.WeaponButtonTapEvent();
+        weaponSkins.currentWeaponID = weaponID;
+        weaponSkins.UpdateWeaponSkinsPanel(weaponID);
     }
 
     public void TriggerOnClick()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using AppsFlyerSDK;
 
 namespace Battle_Royale {
-	public class AppsFlyerAnalyticsService : BaseObj, Analytics.IAnalyticsService {
+	public class AppsFlyerAnalyticsService : BaseObj, IAnalyticsService {
 
 		protected override void OnSpawn() {
 			AppsFlyer.setAppsFlyerKey("YOUR_APPSFLYER_DEV_KEY");

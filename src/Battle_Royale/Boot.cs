@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Assets.Battle_Royale.Scripts.InApp;
 using UnityEngine;
 
 namespace Battle_Royale
@@ -130,11 +131,12 @@ namespace Battle_Royale
 		private void Start()
 		{
 			Starter = new StartDesc();
-			Resources.Load<MapsConfig>("MapsConfig").FillDefaultMap(Starter);
+			MapsConfig maps = Resources.Load<MapsConfig>("MapsConfig");
+			maps.Initialize();
+			maps.FillDefaultMap(Starter);
 			ResourcesManager = new ResourcesManager();
 			Data = new Data();
 			Localization = new Localization();
-			Localization.InitLang(Data.Profile.lang);
 			IDCreator = new IDCreator();
 			Vibrator = new OtherPlatformsVibrator();
 			InappConfig = Resources.Load<InAppsConfig>("InAppsConfig");
@@ -162,6 +164,7 @@ namespace Battle_Royale
 			Achievements.Init();
 			UIRoot = Create<UIRoot>(transform);
 			UIRoot.Init();
+			Localization.InitLang(Data.Profile.lang);
 			UIRoot.SetBlack(true);
 			QualityManager = Create<QualityManager>(transform);
 			NetGame = Create<NetGame>(transform);
@@ -218,7 +221,7 @@ namespace Battle_Royale
 			return Take(resName, () => Resources.Load<GameObject>(resName), parent, false);
 		}
 
-		public static GameObject Spawn(Transform parent, GameObject prefab, bool worldPositionStays)
+		public static GameObject Spawn(Transform parent, GameObject prefab, bool worldPositionStays = true)
 		{
 			return Take(PrefabKey(prefab), () => prefab, parent, worldPositionStays);
 		}

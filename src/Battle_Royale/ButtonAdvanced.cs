@@ -1,15 +1,16 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Battle_Royale
 {
 	public delegate void ButtonHandler(ButtonAdvanced button);
 
 	/// <summary>
-	/// A touch button: OnDown when pressed, OnUp when released, OnClick on a full click. While the
-	/// component is disabled it takes no touches.
+	/// A touch button: OnDown when pressed, OnUp when released, OnClick on a full click, beside
+	/// the button's onClick. While it is disabled or not interactable it takes no touches.
 	/// </summary>
-	public class ButtonAdvanced : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
+	public class ButtonAdvanced : Button, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 	{
 		public event ButtonHandler OnClick;
 
@@ -21,7 +22,7 @@ namespace Battle_Royale
 
 		public void OnPointerDown(PointerEventData eventData)
 		{
-			if (!enabled)
+			if (!interactable)
 			{
 				return;
 			}
@@ -41,7 +42,7 @@ namespace Battle_Royale
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (enabled)
+			if (interactable)
 			{
 				OnClick?.Invoke(this);
 			}

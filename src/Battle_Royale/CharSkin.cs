@@ -251,7 +251,7 @@ namespace Battle_Royale
         /// <summary>
         /// SetFire skips the dead check so that SetDeath can clear the firing state.
         /// </summary>
-        public void SetFire(bool val, bool auto)
+        public void SetFire(bool val, bool auto = false)
         {
             animatorView.SetInteger(AnimHash.WeaponState, val ? 1 : 0);
             shoot = val;

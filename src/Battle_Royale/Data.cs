@@ -90,6 +90,12 @@ namespace Battle_Royale
 			OnMoneyChanged?.Invoke();
 		}
 
+		public void SetSkin(int id)
+		{
+			Profile.skin = id;
+			Save();
+		}
+
 		public void AddRadios(int amount)
 		{
 			Profile.radios = Profile.radios + amount;

@@ -26,6 +26,7 @@ namespace Battle_Royale
             {
                 _lines[i].Init();
             }
+            UpdateAchievments();
         }
 
         private void InitLocalization()

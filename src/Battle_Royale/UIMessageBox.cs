@@ -44,7 +44,7 @@ namespace Battle_Royale
             btnNoText.text = localization.Get("no");
         }
 
-		public void ShowQuestion(string caption, string msg, Action yesCallback, Action noCallback)
+		public void ShowQuestion(string caption, string msg, Action yesCallback, Action noCallback = null)
 		{
 			title.text = caption;
 			message.text = msg;

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace Battle_Royale
 {
     // Stock
-    public class UIOfferBase : BaseObj
+    public class UIOfferBase : BaseUI
     {
         /// <summary>
         /// Shared across every popup instance and keyed by the inspector's offerType; an OfferType

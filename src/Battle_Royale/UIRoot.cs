@@ -1,7 +1,6 @@
 using System;
 using Assets.Battle_Royale.Scripts.Offers;
 using Assets.Battle_Royale.Scripts.UI.Battle;
-using Battle_Royale.Vehicles;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -67,6 +66,10 @@ namespace Battle_Royale
 		private UISkins skins;
 
 		private UIEmodji emodjis;
+
+		private UIWeaponSkins weaponSkins;
+
+		private UISlots slots;
 
 		private UIMenuMoney menuMoney;
 
@@ -458,6 +461,8 @@ namespace Battle_Royale
 			cashShop = Boot.Create<UICashShop>(transform);
 			skins = Boot.Create<UISkins>(transform);
 			emodjis = Boot.Create<UIEmodji>(transform);
+			weaponSkins = Boot.Create<UIWeaponSkins>(transform);
+			slots = Boot.Create<UISlots>(transform);
 			radioShop = Boot.Create<UIRadio>(transform);
 			settings = Boot.Create<UISettings>(transform);
 			_sniperAim = Boot.Create<UISniperAim>(transform);
@@ -1052,6 +1057,8 @@ namespace Battle_Royale
 			shopTab.SetEnabled(mainState == MainState.Menu && menuState == MenuState.Shop);
 			skins.SetEnabled (mainState == MainState.Menu && menuState == MenuState.Skins);
 			emodjis.SetEnabled (mainState == MainState.Menu && menuState == MenuState.Emodji);
+			weaponSkins.SetEnabled(mainState == MainState.Menu && menuState == MenuState.WeaponSkins);
+			slots.SetEnabled(mainState == MainState.Menu && menuState == MenuState.Slots);
 			// Money is shown on every menu screen except Scene. Back is shown on every menu screen
 			// except Main and Scene.
 			menuMoney.SetEnabled(mainState == MainState.Menu && menuState != MenuState.Scene);

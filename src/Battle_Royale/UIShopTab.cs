@@ -9,6 +9,8 @@ namespace Battle_Royale
         [SerializeField] private ButtonAdvanced characterSkinsButton;
         [SerializeField] private ButtonAdvanced emojiButton;
         [SerializeField] private ButtonAdvanced cashSkinsButton;
+        [SerializeField] private ButtonAdvanced weaponSkinsButton;
+        [SerializeField] private ButtonAdvanced slotsButton;
         [Header("Localization")]
         [SerializeField] private Text skinsLabel;
         [SerializeField] private Text cashLabel;
@@ -37,6 +39,16 @@ namespace Battle_Royale
             {
                 OnButtonClicked?.Invoke();
                 Boot.UIRoot.SetMenuCashShop();
+            };
+            weaponSkinsButton.OnClick += (ButtonAdvanced button) =>
+            {
+                OnButtonClicked?.Invoke();
+                Boot.UIRoot.SetMenuWeaponSkins();
+            };
+            slotsButton.OnClick += (ButtonAdvanced button) =>
+            {
+                OnButtonClicked?.Invoke();
+                Boot.UIRoot.SetMenuSlosts();
             };
             InitLocalization();
             // Labels are set once now and again on each language change.

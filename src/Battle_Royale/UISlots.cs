@@ -39,9 +39,8 @@ namespace Battle_Royale
             Boot.Game.TryBuy(_data.Game.slotPrices[i], base.name, () => 
             {
                 _profile.AddSlot(i);
-                // The slot list is offset by the number of default slots, so buying slot index i
-                // unlocks view i minus that count.
-                Slots[i - _data.Game.defaultSlots.Count].Unlock();
+                // View i is the one OnSpawn set up for slot i.
+                Slots[i].Unlock();
             });
         }
     }

@@ -1,4 +1,3 @@
-using Assets.Battle_Royale.Scripts.UI.Components;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,6 +22,10 @@ namespace Battle_Royale
             // again.
             OnClick -= OnClickAction;
             OnClick += OnClickAction;
+            UIWeaponSkins weaponSkins = GetComponentInParent<UIWeaponSkins>();
+            weaponSkins.OnWeaponSkinButtonTap += OnWeaponSkinButtonTap;
+            weaponSkins.OnSkinBought += OnSkinBought;
+            weaponSkins.OnWeaponChanged += OnWeaponChanged;
         }
 
         private void OnWeaponSkinButtonTap()
@@ -32,7 +35,12 @@ namespace Battle_Royale
 
         private void OnClickAction(ButtonAdvanced button)
         {
-
+            // The screen shows this skin's buy, select or in-use control; the other skin buttons
+            // let go of their selection.
+            UIWeaponSkins weaponSkins = GetComponentInParent<UIWeaponSkins>();
+            weaponSkins.WeaponSkinButtonTapEvent();
+            weaponSkins.SetWeaponSkinData(weaponSkinID);
+            weaponSkins.UpdateBuyButtons();
         }
 
         private void OnSkinBought(int skinID)

@@ -19,12 +19,12 @@ namespace Battle_Royale
             // A null or empty parameter sends the event with no parameter dictionary at all.
             if (string.IsNullOrEmpty(eventParam))
             {
-                Analytics.CustomEvent(eventName);
+                UnityEngine.Analytics.Analytics.CustomEvent(eventName);
                 return;
             }
 
             var eventParams = new Dictionary<string, object> {{"param", eventParam}};
-            Analytics.CustomEvent(eventName, eventParams);
+            UnityEngine.Analytics.Analytics.CustomEvent(eventName, eventParams);
         }
 
         public void Purchase(string currency, string revenue)
@@ -33,7 +33,7 @@ namespace Battle_Royale
 
         public void Flush()
         {
-            Analytics.FlushEvents();
+            UnityEngine.Analytics.Analytics.FlushEvents();
         }
     }
 }

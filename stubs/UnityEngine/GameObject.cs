@@ -23,6 +23,9 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
+		/// <summary>Marks an object that never moves; kept as the editor's flag.</summary>
+		public bool isStatic;
+
 		public GameObject() : this("New Game Object")
 		{
 		}

@@ -86,6 +86,26 @@ namespace UnityEngine
 			get { return GetComponentInParent<Rigidbody>(); }
 		}
 
+		/// <summary>The world box around the collider's shape.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Shape shape = WorldShape();
+				if (shape.isBox)
+				{
+					Vector3 x = shape.rotation * new Vector3(shape.half.x, 0f, 0f);
+					Vector3 y = shape.rotation * new Vector3(0f, shape.half.y, 0f);
+					Vector3 z = shape.rotation * new Vector3(0f, 0f, shape.half.z);
+					Vector3 extents = Shape.Abs(x) + Shape.Abs(y) + Shape.Abs(z);
+					return new Bounds(shape.center, extents * 2f);
+				}
+				Vector3 r = new Vector3(shape.radius, shape.radius, shape.radius);
+				Vector3 span = Shape.Abs(shape.b - shape.a);
+				return new Bounds((shape.a + shape.b) * 0.5f, span + r * 2f);
+			}
+		}
+
 		internal virtual Shape WorldShape()
 		{
 			return Shape.Box(transform.position, transform.rotation, Shape.Abs(transform.lossyScale) * 0.5f);
@@ -538,6 +558,18 @@ namespace UnityEngine
 	}
 
 	/// <summary>A plain shape in world space: an oriented box, or a capsule (a sphere when its ends meet).</summary>
+	public struct Bounds
+	{
+		public Vector3 center;
+		public Vector3 size;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			this.center = center;
+			this.size = size;
+		}
+	}
+
 	internal struct Shape
 	{
 		internal bool isBox;

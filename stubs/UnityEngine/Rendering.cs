@@ -24,6 +24,15 @@ namespace UnityEngine
 		[SerializeField]
 		private float m_NearClipPlane = 0.3f;
 
+		[SerializeField]
+		private float m_FarClipPlane = 1000f;
+
+		public float farClipPlane
+		{
+			get { return m_FarClipPlane; }
+			set { m_FarClipPlane = value; }
+		}
+
 		public float fieldOfView
 		{
 			get { return m_FieldOfView; }

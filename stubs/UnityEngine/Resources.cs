@@ -299,6 +299,7 @@ namespace UnityEngine
 		{
 			if (token.Type == JTokenType.Null)
 			{
+				RemoveBlank(existing as Object, name, owner);
 				return null;
 			}
 			if (Object.IsObjectType(type))
@@ -335,6 +336,16 @@ namespace UnityEngine
 				return value;
 			}
 			return token.ToObject(type, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));
+		}
+
+		/// <summary>A view's null empties a field: the blank child made for it goes too.</summary>
+		private static void RemoveBlank(Object blank, string name, GameObject owner)
+		{
+			GameObject go = blank as GameObject ?? (blank as Component)?.gameObject;
+			if (go != null && owner != null && go.transform.parent == owner.transform && go.name == name)
+			{
+				EnginePlayer.DestroyNow(go);
+			}
 		}
 
 		/// <summary>An object reference: "@Name" loads that asset, another string is a child path

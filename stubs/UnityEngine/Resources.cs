@@ -268,12 +268,13 @@ namespace UnityEngine
 			return child;
 		}
 
+		/// <summary>The engine or script type of that name (full, or short when only one has it).</summary>
 		internal static Type FindType(string name)
 		{
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type found = assembly.GetType(name, false) ?? assembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsNested);
-				if (found != null)
+				Type found = assembly.GetType(name, false) ?? assembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsNested && typeof(Object).IsAssignableFrom(t));
+				if (found != null && typeof(Object).IsAssignableFrom(found))
 				{
 					return found;
 				}
@@ -349,12 +350,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>An object reference: "@Name" loads that asset, another string is a child path
-		/// under the owner, a view object makes a child named after the field.</summary>
+		/// under the owner (made if missing), a view object makes a child named after the field. A
+		/// reference elsewhere replaces the blank child made for the field.</summary>
 		private static Object ReadObject(JToken token, Type type, Object existing, string name, GameObject owner, int depth)
 		{
 			if (token.Type == JTokenType.String)
 			{
 				string reference = (string)token;
+				if (reference != name)
+				{
+					RemoveBlank(existing, name, owner);
+				}
 				if (reference.StartsWith("@"))
 				{
 					return Load(reference.Substring(1), type);
@@ -366,7 +372,9 @@ namespace UnityEngine
 				Transform found = owner.transform.Find(reference);
 				if (found == null)
 				{
-					return Blank(type, reference, owner, depth, new List<Type> { type });
+					int slash = reference.LastIndexOf('/');
+					Transform parent = slash < 0 ? owner.transform : owner.transform.Find(reference.Substring(0, slash));
+					return Blank(type, reference.Substring(slash + 1), parent.gameObject, depth, new List<Type> { type });
 				}
 				return type == typeof(GameObject) ? found.gameObject : (Object)(found.gameObject.GetComponent(type) ?? AddFilled(found.gameObject, type));
 			}

@@ -25,6 +25,7 @@ namespace BattleRoyale.Tests
 		public void Start()
 		{
 			EnginePlayer.Reset();
+			UnityEngine.Purchasing.FakeStore.Reset();
 			UnityPlayer.Program.Start();
 		}
 

@@ -138,7 +138,8 @@ namespace Battle_Royale
 			Data = new Data();
 			Localization = new Localization();
 			IDCreator = new IDCreator();
-			Vibrator = new OtherPlatformsVibrator();
+			Vibrator = Application.platform == RuntimePlatform.Android ? new AndroidVibrator()
+				: Application.platform == RuntimePlatform.IPhonePlayer ? new IOSVibrator() : (IVibrator)new OtherPlatformsVibrator();
 			InappConfig = Resources.Load<InAppsConfig>("InAppsConfig");
 			CamMain = Create<CamMain>(transform);
 			CommonCamera = Create<CommonCamera>(transform);

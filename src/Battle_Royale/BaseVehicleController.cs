@@ -68,7 +68,7 @@ namespace Battle_Royale
 		protected virtual void Start()
 		{
 			vehicle.InVehicle += OnInVehicle;
-			vehicle.OutVehicle += OnOutVehicle;
+			vehicle.OutVehicle += OnOut;
 		}
 
 		private void OnDestroy()
@@ -76,8 +76,16 @@ namespace Battle_Royale
 			if (vehicle != null)
 			{
 				vehicle.InVehicle -= OnInVehicle;
-				vehicle.OutVehicle -= OnOutVehicle;
+				vehicle.OutVehicle -= OnOut;
 			}
+		}
+
+		/// <summary>Whatever the kind of vehicle, it stops where the driver leaves it.</summary>
+		private void OnOut(object sender, EventArgs e)
+		{
+			speed = 0f;
+			steerInput = 0f;
+			OnOutVehicle(sender, e);
 		}
 
 		/// <summary>The driver's input: steering -1..1; accel above 0 drives on, footbrake below 0 brakes
@@ -108,11 +116,9 @@ namespace Battle_Royale
 			revs = idleRevs;
 		}
 
-		/// <summary>The driver left: the vehicle stops where it stands, wheels straight.</summary>
+		/// <summary>The driver left: the body keeps no motion.</summary>
 		protected virtual void OnOutVehicle(object sender, EventArgs e)
 		{
-			speed = 0f;
-			steerInput = 0f;
 			m_Rigidbody.velocity = Vector3.zero;
 			m_Rigidbody.angularVelocity = Vector3.zero;
 		}

@@ -202,8 +202,9 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Applies a view: "active", "components", "fields" (of the main component), a
-		/// component's type name with its field values, and "children" by name, each a view.</summary>
+		/// <summary>Applies a view: "active", "layer" (name or number), "position", "components",
+		/// "fields" (of the main component), a component's type name with its field values, and
+		/// "children" by name, each a view.</summary>
 		private static void ApplyView(GameObject go, Component main, JObject view, int depth)
 		{
 			foreach (JProperty property in view.Properties())
@@ -229,6 +230,9 @@ namespace UnityEngine
 							GameObject childObject = existing != null ? existing.gameObject : ChildOf(go, child.Name);
 							ApplyView(childObject, childObject.components.FirstOrDefault(c => !(c is Transform)), (JObject)child.Value, depth + 1);
 						}
+						break;
+					case "layer":
+						go.layer = property.Value.Type == JTokenType.String ? LayerMask.NameToLayer((string)property.Value) : (int)property.Value;
 						break;
 					case "position":
 						go.transform.localPosition = property.Value.ToObject<Vector3>(Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));

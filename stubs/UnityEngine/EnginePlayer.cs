@@ -135,7 +135,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Clears the scene and the clock, as a new start of the player does.</summary>
+		/// <summary>Clears the scene, the clock and the random sequence, as a new start of the player does.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject root in roots.ToList())
@@ -146,6 +146,7 @@ namespace UnityEngine
 			pendingDestroys.Clear();
 			AfterUpdate = null;
 			Time.Reset();
+			Random.InitState(Random.DefaultSeed);
 			Resources.ClearCache();
 		}
 

@@ -15,8 +15,6 @@ namespace UnityEngine
 		/// <summary>Set on the root of an asset (a loaded prefab), which is not in the scene and runs nothing.</summary>
 		internal bool assetFlag;
 
-		internal bool keptOnLoad;
-
 		private Transform transformValue;
 
 		public int layer;

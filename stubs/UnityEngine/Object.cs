@@ -124,14 +124,9 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>There are no scene loads, so every object already lasts; the flag is kept.</summary>
+		/// <summary>The player loads no other scene, so every object already lasts: nothing to mark.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null)
-			{
-				go.keptOnLoad = true;
-			}
 		}
 
 		public static T FindObjectOfType<T>() where T : Object

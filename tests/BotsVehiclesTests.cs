@@ -114,6 +114,19 @@ namespace BattleRoyale.Tests
 				Assert.All(walking.Where(b => Vector3.Distance(b.Character.transform.position, points[b]) > 1f), bot =>
 					Assert.True(Vector3.Distance(bot.Character.transform.position, points[bot]) < Vector3.Distance(before[bot], points[bot]) - 2f));
 
+				// One that lands on the map's ground stays there; one that lands on another character is moved to a landing point.
+				Character lander = walking[0].Character;
+				Vector3 spot = new Vector3(60f, 0f, -60f);
+				RaycastHit hit;
+				lander.transform.position = spot;
+				Assert.True(Physics.Raycast(spot + Vector3.up, Vector3.down, out hit, 2f, lander.LayersToLand, QueryTriggerInteraction.Ignore));
+				walking[0].OnLanded(hit);
+				Assert.Equal(spot, lander.transform.position);
+				Bots.Last().Character.transform.position = spot;
+				Assert.True(Physics.Raycast(spot + Vector3.up * 3f, Vector3.down, out hit, 4f, lander.LayersToLand, QueryTriggerInteraction.Ignore));
+				walking[0].OnLanded(hit);
+				Assert.Equal(Boot.MapBattle.GetBotLandingPoint(spot).position, lander.transform.position);
+
 				// One walks on near the user, away from the others; the user stands behind it, out of its view.
 				config.botAccurancy = 0f;
 				BotPlayer hunter = Bots.First(b => b.BotState == BotState.GoToNode && b.HasWeapon);
@@ -217,10 +230,11 @@ namespace BattleRoyale.Tests
 		[Fact]
 		public void TheStickDrivesATankItsGunFiresAndGettingOutPutsTheCharacterBackOnFoot()
 		{
-			using (Player p = OnFoot(new Vector3(10f, 0f, 40f)))
+			using (Player p = OnFoot(Vector3.zero))
 			{
-				BaseVehicle tank = PhotonNetwork.InstantiateSceneObject("Tank", new Vector3(14f, 0f, 40f), Quaternion.identity, 0, null).GetComponent<BaseVehicle>();
-				p.Run("wait 1");
+				BaseVehicle tank = MapVehicle(VehicleType.Tank);
+				MatchTests.WalkTo(p, tank.GetOutPos.position);
+				Assert.Contains("UIGetIn(Clone)", p.Show());
 				GetIn(p, tank);
 				Assert.Contains("btnFire", p.Show());
 

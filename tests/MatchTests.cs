@@ -60,7 +60,7 @@ namespace BattleRoyale.Tests
 		}
 
 		/// <summary>Drags the stick toward a point on the ground until the character stands on it.</summary>
-		private static void WalkTo(Player p, Vector3 target)
+		internal static void WalkTo(Player p, Vector3 target)
 		{
 			for (int i = 0; i < 60; i++)
 			{

@@ -1,7 +1,9 @@
-// Stand-in for the Unity engine: vectors, quaternions, colours, curves, the seeded Random and the math the scripts compute with.
+// Stand-in for the Unity engine: vectors, quaternions, colours, curves, layers, the seeded Random and the math the scripts compute with.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -603,10 +605,10 @@ namespace UnityEngine
 		[SerializeField]
 		private int m_Mask;
 
-		private static readonly List<string> layerNames = new List<string>
-		{
-			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", ""
-		};
+		// The layers the project's settings name (Resources/TagManager.json, "layers" from 0), else the engine's own.
+		private static readonly List<string> layerNames = File.Exists(Path.Combine(Resources.Folder, "TagManager.json"))
+			? JObject.Parse(File.ReadAllText(Path.Combine(Resources.Folder, "TagManager.json")))["layers"].ToObject<List<string>>()
+			: new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 
 		public int value
 		{
@@ -617,7 +619,7 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
 
-		// The project's own layers are not known here, so a new name takes the next free user layer (8 to 31).
+		// A name the settings do not give takes the next free user layer (8 to 31).
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName))

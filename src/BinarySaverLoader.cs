@@ -44,10 +44,12 @@ class BinarySaverLoader : ISaverLoader
 
         try
         {
-            // File.Create replaces any existing file before serializing. An exception partway
-            // through leaves only what was written so far.
-            stream = File.Create(to);
+            // Serializes into a file beside the save and moves it over the save only when done, so
+            // an exception partway through leaves the previous save as it was.
+            stream = File.Create(to + ".tmp");
             new BinaryFormatter().Serialize(stream, data);
+            stream.Close();
+            File.Move(to + ".tmp", to, true);
             success = true;
         }
         catch (System.Exception e)
@@ -63,7 +65,8 @@ class BinarySaverLoader : ISaverLoader
         return success;
     }
 
-    // Restricts deserialized types to the save type's assembly and the core library
+    // Restricts deserialized types to the save type's assembly and, from the other assemblies,
+    // to plain values, arrays and the generic collections of allowed types
     private class SaveTypeBinder : SerializationBinder
     {
         private readonly System.Type _saveType;
@@ -79,13 +82,23 @@ class BinarySaverLoader : ISaverLoader
             // throw.
             System.Type bound = System.Type.GetType(typeName + ", " + assemblyName);
 
-            // Delegate types are refused even from allowed assemblies. A null save type admits any
-            // resolvable non-delegate type.
-            if (bound != null && !typeof(System.Delegate).IsAssignableFrom(bound) &&
-                (_saveType == null || bound.Assembly == _saveType.Assembly || bound.Assembly == typeof(object).Assembly))
+            if (bound != null && Allowed(bound))
                 return bound;
 
             throw new SerializationException("Type not allowed in save data: " + typeName);
+        }
+
+        // Delegate types are refused even from the save type's assembly. A null save type admits
+        // no type of its own.
+        private bool Allowed(System.Type type)
+        {
+            if (type.IsArray)
+                return Allowed(type.GetElementType());
+            if (_saveType != null && type.Assembly == _saveType.Assembly)
+                return !typeof(System.Delegate).IsAssignableFrom(type);
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(System.Guid))
+                return true;
+            return type.Namespace == "System.Collections.Generic" && System.Array.TrueForAll(type.GetGenericArguments(), Allowed);
         }
     }
 }

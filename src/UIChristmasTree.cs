@@ -62,11 +62,11 @@ public class UIChristmasTree : BaseUI
 
     public void ShowChristmasTreeDaily()
     {
-        // DateTime subtraction ignores Kind, so this counts local clock seconds from the epoch.
-        // GetReward stores its time the same way, so the two compare on one scale.
-        System.TimeSpan time = (System.DateTime.Now - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc));
+        // UTC seconds from the epoch. GetReward stores its time the same way, as an
+        // invariant-culture string, so the two compare on one scale.
+        System.TimeSpan time = (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc));
         double currentTime = time.TotalSeconds;
-        double serverTime = System.Convert.ToDouble(Boot.Data.Profile.dailyChristmas.time);
+        double serverTime = System.Convert.ToDouble(Boot.Data.Profile.dailyChristmas.time, System.Globalization.CultureInfo.InvariantCulture);
         
         // day counts claims already made and caps the event at ten. The stored time is the
         // earliest moment the next claim opens.
@@ -97,11 +97,11 @@ public class UIChristmasTree : BaseUI
                 break;
         }
 
-        // The next claim opens 24 hours after this one, on the same local-clock scale. Example: a
-        // claim at second 1000 opens the next at 87400.
-        System.TimeSpan time = System.DateTime.Now + System.TimeSpan.FromDays(1) - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        // The next claim opens 24 hours after this one, on the same UTC scale. Example: a claim
+        // at second 1000 opens the next at 87400.
+        System.TimeSpan time = System.DateTime.UtcNow + System.TimeSpan.FromDays(1) - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
        
-        Boot.Data.Profile.dailyChristmas.time = time.TotalSeconds.ToString();
+        Boot.Data.Profile.dailyChristmas.time = time.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
         Boot.Data.Profile.dailyChristmas.day = Boot.Data.Profile.dailyChristmas.day + 1;
         Boot.Data.SavePlayFab();
     }

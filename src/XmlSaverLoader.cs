@@ -40,11 +40,14 @@ class XmlSaverLoader : ISaverLoader
 
         try
         {
-            // The false argument overwrites rather than appends.
-            writer = new StreamWriter(to, false);
+            // The false argument overwrites rather than appends. The file beside the save is moved
+            // over it only when done, so a failure partway leaves the previous save as it was.
+            writer = new StreamWriter(to + ".tmp", false);
             // XmlSerializer needs a public type with a parameterless constructor. It writes only
             // public fields and properties.
             new XmlSerializer(type).Serialize(writer, data);
+            writer.Close();
+            File.Move(to + ".tmp", to, true);
             success = true;
         }
         catch (System.Exception e)

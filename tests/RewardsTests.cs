@@ -38,7 +38,7 @@ namespace BattleRoyale.Tests
 			return line.Length - line.TrimStart(' ').Length;
 		}
 
-		/// <summary>Seconds since the epoch as UIDaily counts them (local clock).</summary>
+		/// <summary>Seconds since the epoch as UIDaily counts them (UTC).</summary>
 		private static double Seconds(DateTime at)
 		{
 			return (at - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
@@ -73,11 +73,11 @@ namespace BattleRoyale.Tests
 			{
 				p.Run("wait 3", "click UIDaily/_btnCollect");
 				double time = double.Parse(Boot.Data.Profile.daily.time, System.Globalization.CultureInfo.InvariantCulture);
-				Assert.Equal(Seconds(DateTime.Today.AddDays(1)), time, 0);
+				Assert.Equal(Seconds(DateTime.Today.AddDays(1).ToUniversalTime()), time, 0);
 				Assert.False(Boot.Get<UIDaily>().ShowOnStart());
 				Assert.DoesNotContain("UIDaily", p.Show());
 
-				Boot.Data.Profile.daily.time = (Seconds(DateTime.Now) - 60).ToString(System.Globalization.CultureInfo.InvariantCulture);
+				Boot.Data.Profile.daily.time = (Seconds(DateTime.UtcNow) - 60).ToString(System.Globalization.CultureInfo.InvariantCulture);
 				Boot.Data.Profile.daily.day = 6;
 				Assert.True(Boot.Get<UIDaily>().ShowOnStart());
 				p.Run("wait 1");

@@ -86,6 +86,20 @@ namespace BattleRoyale.Tests
 			Assert.Null(master.Load(garbled));
 		}
 
+		[Theory]
+		[InlineData(SaveFormat.Binary)]
+		[InlineData(SaveFormat.XML)]
+		public void SaveThatFailsKeepsThePreviousSave(SaveFormat format)
+		{
+			SaveMaster master = Master(typeof(SaveSample), format);
+			string file = Path.Combine(dir, "profile.save");
+			master.Save(file, new SaveSample { level = 7 });
+
+			master.Save(file, new MemoryStream());
+
+			Assert.Equal(7, ((SaveSample)master.Load(file)).level);
+		}
+
 		[Fact]
 		public void FileOfAnotherTypeLoadsAsNull()
 		{
@@ -96,11 +110,12 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
-		public void BinderRefusesForeignTypesAndDelegates()
+		public void BinderRefusesForeignAndCoreLibraryTypesAndDelegates()
 		{
 			SaveMaster master = Master(typeof(SaveSample), SaveFormat.Binary);
 			string foreign = Path.Combine(dir, "foreign.save");
 			string callback = Path.Combine(dir, "delegate.save");
+			string core = Path.Combine(dir, "core.save");
 #pragma warning disable SYSLIB0011
 			using (FileStream stream = File.Create(foreign))
 			{
@@ -109,6 +124,10 @@ namespace BattleRoyale.Tests
 			using (FileStream stream = File.Create(callback))
 			{
 				new BinaryFormatter { Binder = new RenameToDelegate() }.Serialize(stream, new OtherSample());
+			}
+			using (FileStream stream = File.Create(core))
+			{
+				new BinaryFormatter().Serialize(stream, new System.Text.StringBuilder("core"));
 			}
 #pragma warning restore SYSLIB0011
 
@@ -119,12 +138,13 @@ namespace BattleRoyale.Tests
 			{
 				Assert.Null(master.Load(foreign));
 				Assert.Null(master.Load(callback));
+				Assert.Null(master.Load(core));
 			}
 			finally
 			{
 				Console.SetError(error);
 			}
-			Assert.Equal(2, log.ToString().Split("Type not allowed in save data").Length - 1);
+			Assert.Equal(3, log.ToString().Split("Type not allowed in save data").Length - 1);
 		}
 
 		[Fact]

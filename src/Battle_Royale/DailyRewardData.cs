@@ -17,8 +17,8 @@ namespace Battle_Royale
 		{
 			DailyData daily = Boot.Data.Profile.daily;
 			daily.day = (daily.day + 1) % Boot.Data.Game.dailyRewards.Count;
-			// Local midnight counted from the epoch as UIDaily counts the time now.
-			double tomorrow = (DateTime.Today.AddDays(1) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+			// Local midnight, in UTC seconds from the epoch as UIDaily counts the time now.
+			double tomorrow = (DateTime.Today.AddDays(1).ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 			daily.time = tomorrow.ToString(CultureInfo.InvariantCulture);
 			Boot.Data.AddMoney(value);
 		}

@@ -52,9 +52,7 @@ namespace Battle_Royale
 
         public bool ShowOnStart()
         {
-            // DateTime.Now is local time while the epoch is UTC; the difference ignores the Kind,
-            // so the result carries the local offset.
-            double newTime = (DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            double newTime = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             double time = Convert.ToDouble(Boot.Data.Profile.daily.time, System.Globalization.CultureInfo.InvariantCulture);
             // Opens only once the stored next-claim time has passed.
             if (newTime > time)
@@ -77,7 +75,7 @@ namespace Battle_Royale
         /// </summary>
         void SetDay(int day, double time)
         {
-            double newTime = (DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            double newTime = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             if (newTime < time)
             {
                 _btnCollect.gameObject.SetActive(false);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Assets.Battle_Royale.Scripts.GameData;
 using Assets.Battle_Royale.Scripts.Player;
@@ -117,6 +119,59 @@ namespace BattleRoyale.Tests
 				p.Restart();
 				p.Run("wait 2");
 				Assert.Equal(1, Profile.GetWeaponSkin(1));
+			}
+		}
+
+		[Fact]
+		public void OwnedWeaponSkinsShowTheBoughtOverlay()
+		{
+			using (Player p = new Player().Accepted())
+			{
+				Profile.AddWeaponSkin(1, 1);
+				p.Run("click UIMain/btnShop", "click weaponSkinsButton", "wait 0.2");
+				Transform azimov = UnityEngine.Object.FindObjectsOfType<UIWeaponSkinButton>().Single(b => b.name == "skinButton2").transform;
+				Assert.True(azimov.Find("boughtNonSelected").gameObject.activeSelf);
+				Assert.False(azimov.Find("nonSelected").gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void PromoSkinWithoutAdsDataFallsBackToTheBuyButton()
+		{
+			using (Player p = new Player().Accepted())
+			{
+				SkinData ranger = Boot.Data.Game.SkinsConfig.items[1];
+				ranger.purchaseType = PurchaseType.Promo;
+				ranger.adsData = null;
+				p.Run("click UIMain/btnShop", "click characterSkinsButton");
+				StringWriter log = new StringWriter();
+				TextWriter stderr = Console.Error;
+				Console.SetError(log);
+				try
+				{
+					p.Run("click _shop/_nextBtn");
+				}
+				finally
+				{
+					Console.SetError(stderr);
+				}
+				Assert.DoesNotContain("Exception", log.ToString());
+				string shown = p.Show();
+				Assert.Contains("_itemName: Ranger", shown);
+				Assert.Contains("price: 300", shown);
+				Assert.DoesNotContain("_promoBtn", shown);
+			}
+		}
+
+		[Fact]
+		public void ShopScreenSpawnedAfterTheStartShowsItsLabels()
+		{
+			using (Player p = new Player().Accepted())
+			{
+				Boot.Create<UIShop>(Boot.UIRoot.transform);
+				string shown = p.Show();
+				Assert.Contains("btnSkinsText: Skins", shown);
+				Assert.Contains("btnUpgradeText: Upgrade", shown);
 			}
 		}
 

@@ -94,7 +94,7 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
-		public void FreeCashShowsTheMessageCountsUpThenAddsTheRewardSaved()
+		public void FreeCashShowsTheMessageAddsTheRewardSavedAndCountsItUp()
 		{
 			using (Player p = new Player().Accepted())
 			{
@@ -103,8 +103,9 @@ namespace BattleRoyale.Tests
 				Assert.Contains("UIFreeCashMessage", p.Show());
 
 				p.Run("click UIFreeCashMessage/btnClose", "wait 1");
-				Assert.Equal(0, (int)Boot.Data.Profile.money);
+				Assert.Equal(reward, (int)Boot.Data.Profile.money);
 				Assert.DoesNotContain("textMoney: 0", p.Show());
+				Assert.DoesNotContain("textMoney: " + reward, p.Show());
 
 				p.Run("wait " + (reward / 10 + 2));
 				Assert.Equal(reward, (int)Boot.Data.Profile.money);
@@ -112,6 +113,20 @@ namespace BattleRoyale.Tests
 
 				p.Restart();
 				Assert.Equal(reward, (int)Boot.Data.Profile.money);
+			}
+		}
+
+		[Fact]
+		public void FreeCashIsKeptAndShownWhenAMatchStartsBeforeTheCountEnds()
+		{
+			using (Player p = new Player().Accepted())
+			{
+				int reward = Boot.Data.Game.adRewardMoney;
+				p.Run("click UIMenuMoney/adsButton", "click UIFreeCashMessage/btnClose", "wait 1");
+				p.Run("click UIMain/btnPlay", "click UIGameModes/btnBattleGround", "wait 1");
+				p.Run("click UIPause/btnPause", "click UIPause/pauseObj/btnQuit", "click UIMessageBox/btnYes", "wait 1");
+				Assert.Equal(reward, (int)Boot.Data.Profile.money);
+				Assert.Contains("textMoney: " + reward, p.Show());
 			}
 		}
 	}

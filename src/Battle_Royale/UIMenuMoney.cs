@@ -35,6 +35,11 @@ namespace Battle_Royale
             PlayerPrefs.HasKey("OPEN_RACE");
         }
 
+        protected override void OnShow()
+        {
+            UpdateMoney();
+        }
+
         public void InitLocalization()
         {
             FreeCashText.text = localization.Get("freeCash");
@@ -71,6 +76,9 @@ namespace Battle_Royale
             // The starting value is read once, so money changes during the count are not shown
             // until it ends.
             int money = (int)Boot.Data.Profile.money;
+            // Money is added before the count, so it is kept even if the object is disabled and
+            // the coroutine stops first.
+            Boot.Data.AddMoney(reward);
             while (temp < reward)
             {
                 temp += step;
@@ -78,9 +86,7 @@ namespace Battle_Royale
                 yield return new WaitForSeconds(timeStep);
             }
 
-            // Money is added only after the animation completes; if the object is disabled first,
-            // the coroutine stops and the reward is never added.
-            Boot.Data.AddMoney(reward);
+            UpdateMoney();
         }
     }
 }

@@ -93,7 +93,7 @@ namespace Battle_Royale
         }
 
         /// <summary>
-        /// Sending only destroys the prompt. The chosen rating is not read here.
+        /// Sending destroys the prompt. The chosen rating is not read here.
         /// </summary>
         private void BtnYes_OnClick(ButtonAdvanced button)
         {
@@ -102,6 +102,7 @@ namespace Battle_Royale
 
         private void HandleClick()
         {
+            localization.OnLanguageChanged -= InitLocalization;
             Destroy(gameObject);
         }
 

@@ -37,8 +37,8 @@ namespace Battle_Royale
         {
             base.OnSpawn();
             localization = Boot.Localization;
-            // Labels are filled only when the language changes; OnSpawn does not call
-            // InitLocalization.
+            // Labels are filled now and again whenever the language changes.
+            InitLocalization();
             localization.OnLanguageChanged += InitLocalization;
             // The radio count label follows the profile and is set once immediately so it is
             // correct before the first change.

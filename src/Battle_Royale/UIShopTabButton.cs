@@ -45,7 +45,7 @@ namespace Battle_Royale
 
         /// <summary>
         /// Swaps the selected and non-selected images and applies the matching icon position and
-        /// scale. The icon transform is optional.
+        /// scale and label scale. The icon and label transforms are optional.
         /// </summary>
         public virtual void SetSelected(bool isSelected)
         {
@@ -55,11 +55,13 @@ namespace Battle_Royale
             {
                 if (iconTransform != null) iconTransform.localPosition = iconPositonSelected;
                 if (iconTransform != null) iconTransform.localScale = iconScaleSelected;
+                if (textTransform != null) textTransform.localScale = testScaleSelected;
             }
             else
             {
                 if (iconTransform != null) iconTransform.localPosition = iconPositonDefault;
                 if (iconTransform != null) iconTransform.localScale = iconScaleDefault;
+                if (textTransform != null) textTransform.localScale = textScaleDefault;
             }
         }
     }

@@ -78,7 +78,7 @@ namespace Battle_Royale
 
         public int SetBackgroundImage(int index)
         {
-            backgroundImages[0].gameObject.SetActive(true);
+            backgroundImages[index].gameObject.SetActive(true);
             return index;
         }        
 
@@ -134,6 +134,7 @@ namespace Battle_Royale
             }
 
             iconWeaponShadow.sprite = sprite;
+            iconWeaponShadow.gameObject.SetActive(true);
             iconWeaponShadow.enabled = true;
         }
 

@@ -139,10 +139,8 @@ namespace Battle_Royale
 
             foreach (var data in dataWeapons)
             {
-                // Progress length comes from the vehicle price list count although the row uses
-                // weapon prices; the two lists must stay the same length or the bar and price
-                // disagree.
-                data.SlotWeaponData.upgradeProgressController.Init(slotUpgradeVehiclesPrices.Count - 1, Boot.Data.Profile.slotsUpgrade[dataWeapons.IndexOf(data)]);
+                // Progress length comes from the weapon price list count, as do the row's prices.
+                data.SlotWeaponData.upgradeProgressController.Init(slotUpgradeWeaponsPrices.Count - 1, Boot.Data.Profile.slotsUpgrade[dataWeapons.IndexOf(data)]);
                 data.SlotWeaponData.btn.OnClick += (b) =>
                 {
                     // Index is looked up at click time from the row's position in dataWeapons, so
@@ -159,9 +157,9 @@ namespace Battle_Royale
             }
             foreach (var data in dataVehicles)
             {
-                // Vehicle rows are seeded from slotsUpgrade, not slotsVehiclesUpgrade, and have a
-                // fixed maximum of 5 levels.
-                data.SlotVehiclesData.upgradeProgressController.Init(5, Boot.Data.Profile.slotsUpgrade[dataVehicles.IndexOf(data)]);
+                // Vehicle rows are seeded from slotsVehiclesUpgrade and have a fixed maximum of 5
+                // levels.
+                data.SlotVehiclesData.upgradeProgressController.Init(5, Boot.Data.Profile.slotsVehiclesUpgrade[dataVehicles.IndexOf(data)]);
                 data.SlotVehiclesData.btn.OnClick += (b) =>
                 {
                     var index = dataVehicles.IndexOf(data);

@@ -65,6 +65,7 @@ namespace Battle_Royale
         public void Init(WeaponSkinData weaponSkin)
         {
             weaponSkinID = weaponSkin.SkinID;
+            isBought = Boot.Data.Profile.HasWeaponSkin(weaponSkin.weaponID, weaponSkin.SkinID);
             icon.sprite = weaponSkin.Icon;
             SetSelected(false);
         }

@@ -55,6 +55,8 @@ namespace Assets.Battle_Royale.Scripts.Offers
             // shows the raw percentage, so 30 becomes "30%".
             _oldPrice.text = Boot.Purchaser.GetFakePrice(_offerData.inappId, _offerData.discountInPercent);
             _discounText.text = _offerData.discountInPercent + "%";
+            InitLocalization();
+            Boot.Localization.OnLanguageChanged += InitLocalization;
 
             SetupRewardItems(inapp.rewards);           
         }

@@ -24,7 +24,9 @@ namespace Assets.Battle_Royale.Scripts.UI.Battle
                 Debug.LogError("no transform to scale");
                 return;
             }
-            // Snaps to the start size first so that every replay begins from the same scale.
+            // Stops a running tween and snaps to the start size first so that every replay begins
+            // from the same scale.
+            Stop();
             _transformToScale.localScale = startSize;
             _tweener = _transformToScale.DOScale(endSize, duration);
         }

@@ -263,7 +263,7 @@ namespace Assets.Battle_Royale.Scripts.UI.Shop
             // The promo price shows GetPrice truncated to int, the same amount that is credited as
             // coins when the promo link is clicked.
             promoTextPrice.text = strFast.S((int)currentItem.GetPrice()).ToString();
-            promoIcon.sprite = currentItem.GetAdsData().buttonIcon;
+            promoIcon.sprite = currentItem.GetAdsData()?.buttonIcon;
         }
 
         private void HideAllButtons()

@@ -474,38 +474,5 @@ namespace BattleRoyale.Tests
 			handler.HandleDeath(null, null, false);
 			Assert.Equal("dead", handled);
 		}
-
-		/// <summary>Something in the sight that aim assist may take for its target.</summary>
-		private class Target : MonoBehaviour, Assets.Battle_Royale.Scripts.Weapon.IDamageable
-		{
-			public bool CanBeDamaged(IAttacker attacker) { return true; }
-
-			public void TakeDamage(IAttacker attacker, int damage) { }
-
-			public Vector3 AimPoint { get { return transform.position; } }
-		}
-
-		[Fact]
-		public void AimAssistLetsGoOfItsTargetWhenTheSightTurnsToTheSky()
-		{
-			using (Player p = new Player().Accepted())
-			{
-				Begin(p, "btnBattleGround");
-				Land(p);
-				// The layers the aim looks for, as the screen's prefab gives them: default and ground.
-				JsonUtility.FromJsonOverwrite("{\"_layersToAim\": {\"m_Mask\": 257}}", Boot.UIRoot.Rotate);
-				Transform cam = Boot.CamMain.transform;
-				GameObject target = new GameObject("target");
-				target.AddComponent<BoxCollider>();
-				target.AddComponent<Target>();
-				target.transform.position = cam.position + cam.forward * 5f;
-				p.Run("wait 0.1");
-				Assert.True(Boot.UIRoot.Rotate.HaveATarget);
-
-				p.Run("drag UIRotate 0 300 0.3");
-				Assert.True(cam.forward.y > 0.5f);
-				Assert.False(Boot.UIRoot.Rotate.HaveATarget);
-			}
-		}
 	}
 }

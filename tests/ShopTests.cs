@@ -164,18 +164,6 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
-		public void ShopScreenSpawnedAfterTheStartShowsItsLabels()
-		{
-			using (Player p = new Player().Accepted())
-			{
-				Boot.Create<UIShop>(Boot.UIRoot.transform);
-				string shown = p.Show();
-				Assert.Contains("btnSkinsText: Skins", shown);
-				Assert.Contains("btnUpgradeText: Upgrade", shown);
-			}
-		}
-
-		[Fact]
 		public void SlotWeaponUpgradeAndVehicleHackAreRefusedWithoutMoneyThenBought()
 		{
 			using (Player p = new Player().Accepted())

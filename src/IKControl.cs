@@ -14,14 +14,15 @@ public class IKControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Applies the new target at once when it is non-null. A null target leaves the last IK weights
-    /// and goal as they were.
+    /// Keeps the new target for the IK passes, where IK goals take effect; once Start has found
+    /// the animator, a non-null target also eases the weight at once. A null target leaves the
+    /// last IK weights and goal as they were.
     /// </summary>
     public void SetLeftHandTransform(Transform leftHand)
     {
         _leftHandTransform = leftHand;
 
-        if (_leftHandTransform != null)
+        if (_leftHandTransform != null && animator)
             HandsIK();
     }
 
@@ -39,11 +40,11 @@ public class IKControl : MonoBehaviour
                 if(_leftHandTransform != null)
                     HandsIK();
             }
-        }
-        else
-        {
-            animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, 0.0f);
-            animator.SetIKRotationWeight(AvatarIKGoal.LeftHand, 0.0f);
+            else
+            {
+                animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, 0.0f);
+                animator.SetIKRotationWeight(AvatarIKGoal.LeftHand, 0.0f);
+            }
         }
     }
 

@@ -316,5 +316,78 @@ namespace BattleRoyale.Tests
 				Assert.DoesNotContain("UIMenuHack", p.Show());
 			}
 		}
+
+		[Fact]
+		public void ABotSeesAnEnemyStandingAheadBeyondItsAwarenessDistanceAndAttacks()
+		{
+			using (Player p = OnFoot(new Vector3(-300f, 0f, -110f)))
+			{
+				Until(p, () => Bots.Any(b => b.BotState == BotState.GoToNode && b.HasWeapon), 30f);
+				BotPlayer hunter = Bots.First(b => b.BotState == BotState.GoToNode && b.HasWeapon);
+				Character bot = hunter.Character;
+				bot.transform.position = new Vector3(300f, 0f, 130f);
+				p.Run("wait 0.5");
+				Assert.Equal(BotState.GoToNode, hunter.BotState);
+
+				// Twenty metres ahead, a little aside: beyond its awareness distance, well in its view.
+				Self.transform.position = bot.transform.position + Quaternion.Euler(0f, 30f, 0f) * bot.transform.forward * 20f;
+				p.Run("wait 1");
+				Assert.Equal(BotState.Attack, hunter.BotState);
+				Assert.True(Vector3.Angle(hunter.TargetDir(), Self.transform.position - bot.transform.position) < 1f);
+			}
+		}
+
+		[Fact]
+		public void AJeepsTurretFollowsTheCameraOfItsDriverOnlyOnTheDriversOwnDevice()
+		{
+			using (Player p = OnFoot(new Vector3(-25f, 0f, 40f)))
+			{
+				BaseVehicle jeep = MapVehicle(VehicleType.Jeep);
+				Transform turret = jeep.transform.Find("_turret");
+				Self.transform.position = jeep.GetOutPos.position;
+				p.Run("wait 1");
+				GetIn(p, jeep);
+				p.Run("drag UIRotate 100 0 0.5", "wait 0.2");
+				Assert.True(Vector3.Angle(turret.forward, Boot.CommonCamera.Forward) < 1f);
+				p.Run("click btnGetOut", "wait 1");
+
+				// Another's character drives it: this device's camera leaves the turret alone.
+				jeep.RpcCarSetChar(Bots.First().Character.ViewId);
+				Vector3 aside = Vector3.Cross(Vector3.up, Boot.CommonCamera.Forward).normalized;
+				turret.forward = aside;
+				p.Run("wait 0.5");
+				Assert.True(Vector3.Angle(turret.forward, aside) < 1f);
+			}
+		}
+
+		[Fact]
+		public void AnotherCharactersViewFollowsTheWeaponStateAndTheWeaponsTheNetworkSends()
+		{
+			using (Player p = InMatch())
+			{
+				Character first = Bots[0].Character;
+				Character second = Bots[1].Character;
+
+				// A reload that ends without a shot takes the upper body out of the reload.
+				first.Skin.SetWeaponState(WeaponState.Reload);
+				first.Skin.UpdateSkin(0f, 0f, true);
+				Assert.Equal(2, first.Skin.Animator.GetInteger(AnimHash.WeaponState));
+				first.Skin.SetWeaponState(WeaponState.None);
+				first.Skin.UpdateSkin(0f, 0f, true);
+				Assert.Equal(0, first.Skin.Animator.GetInteger(AnimHash.WeaponState));
+
+				// Both put their weapons away and draw them again: each holds a view of its own, the
+				// second's not taken back by the first.
+				int pistol = Boot.Data.Weapons.GetWeapon("Pistol").weaponID;
+				second.Weapon.SetWeapon(-1);
+				first.Weapon.SetWeapon(-1);
+				second.Weapon.SetWeapon(pistol);
+				first.Weapon.SetWeapon(pistol);
+				Func<Character, IEnumerable<Assets.Battle_Royale.Scripts.Weapon.ThirdPersonWeapon>> shown = c =>
+					c.Skin.GunHolder.GetComponentsInChildren<Assets.Battle_Royale.Scripts.Weapon.ThirdPersonWeapon>(true).Where(w => w.gameObject.activeSelf);
+				Assert.Single(shown(first));
+				Assert.Single(shown(second));
+			}
+		}
 	}
 }

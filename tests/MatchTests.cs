@@ -474,5 +474,56 @@ namespace BattleRoyale.Tests
 			handler.HandleDeath(null, null, false);
 			Assert.Equal("dead", handled);
 		}
+		[Fact]
+		public void AModuleStaysOfferedWhenAnotherItemUnderThePlayerIsTakenBySomeoneElse()
+		{
+			using (Player p = new Player().Accepted())
+			{
+				Begin(p, "btnBattleGround");
+				Self.AddJacket(Self.MaxJacket);
+				Vector3 at = Self.transform.position;
+				ItemData jacket = new ItemData { type = ItemType.Jacket, amount = 40, name = "Jacket", weapon = string.Empty };
+				Self.NetPlayerDrop(new List<ItemData> { jacket });
+				p.Run("wait 0.1");
+				Self.NetPlayerDrop(new List<ItemData> { new ItemData { type = ItemType.WeaponModule, amount = 1, name = "Optic", weapon = string.Empty, modules = { WeaponModule.OpticAim } } });
+				p.Run("wait 0.1");
+				Self.transform.position = at + Vector3.right;
+				p.Run("wait 0.1");
+				Self.NetPlayerDrop(new List<ItemData> { jacket });
+				p.Run("wait 0.1");
+				GameObject offer = Boot.UIRoot.Equipment.GetModuleSlot(SlotType.Pistols).gameObject;
+				Assert.True(offer.activeSelf);
+
+				// A bot takes the first jacket, then the player steps off the second, still by the optic.
+				PlayerDrop first = UnityEngine.Object.FindObjectsOfType<PlayerDrop>().Where(d => d.Data.Any(i => i.type == ItemType.Jacket))
+					.OrderBy(d => Vector3.Distance(d.transform.position, at)).First();
+				LivingBots().First().NetUpdateWorldItem(first.ViewId, new List<ItemData>());
+				Self.transform.position = at - Vector3.right;
+				p.Run("wait 0.1");
+				Assert.True(offer.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void BotsStillHurtEachOtherOnceThePlayersBodyIsTakenOffTheMap()
+		{
+			using (Player p = new Player().Accepted())
+			{
+				Begin(p, "btnBattleGround");
+				Land(p);
+				Character self = Self;
+				self.TakeDamage(LivingBots().First(), 1000);
+				p.Run("wait 1");
+				Assert.Contains("UIDefeat", p.Show());
+				// What the body's own timer does a minute after the death.
+				Boot.NetGame.RemoveBody(self);
+				p.Run("wait 0.1");
+				Assert.Null(Self);
+
+				Character hit = LivingBots().First(b => b.Jacket == 0);
+				hit.TakeDamage(LivingBots().First(b => b != hit), 10);
+				Assert.InRange(hit.Health, 0, 90);
+			}
+		}
 	}
 }

@@ -13,6 +13,7 @@ namespace Battle_Royale {
         private List<ParticleSystem> particles = new List<ParticleSystem>();
         private List<AudioSource> audios = new List<AudioSource>();
         private bool inited;
+        private Coroutine lifeTimer;
         public override int PreSpawn => 8;
 
         protected override void OnSpawn() {
@@ -31,13 +32,17 @@ namespace Battle_Royale {
             }
             // A lifeTime of zero or less keeps the effect alive until something else despawns it.
             if(lifeTime > 0f) {
-                Boot.WaitTime(lifeTime, () => {
+                lifeTimer = Boot.WaitTime(lifeTime, () => {
                     Despawn();
                 });
             }
         }
 
         protected override void OnDespawn() {
+            // A despawn before lifeTime is up stops the timer, so it cannot cut a later spawn short.
+            if(lifeTimer != null) {
+                Boot.Instance.StopCoroutine(lifeTimer);
+            }
             for(int i = 0; i < particles.Count; i++) {
                 particles[i].Stop(true);
             }

@@ -329,7 +329,7 @@ namespace Battle_Royale
 
         private void UpdateSkinRot()
         {
-            if (_state == BotState.Attack)
+            if (_state == BotState.Attack && _target != null)
             {
                 _character.Skin.transform.rotation = Quaternion.Slerp(_character.Skin.transform.rotation, LookAtTargetRot(), 12f * Time.deltaTime);
             }
@@ -462,7 +462,7 @@ namespace Battle_Royale
             if (_lobbyChangeTartgetWait > 0)
             {
                 _lobbyChangeTartgetWait -= Time.deltaTime;
-                if (_target == null)
+                if (_target != null)
                 {
                     return;
                 }
@@ -627,7 +627,7 @@ namespace Battle_Royale
 
             RaycastHit hit;
             return Physics.Raycast(_position + _character.transform.forward + Vector3.up,
-                       aiForward + Vector3.up, out hit, viewDist, _config.layersToShoot)
+                       aiForward - _character.transform.forward, out hit, viewDist, _config.layersToShoot)
                    && hit.collider.name == enemy.name;
         }
 

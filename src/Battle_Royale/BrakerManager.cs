@@ -276,9 +276,9 @@ namespace Battle_Royale
             // outside 0..5.
             BrakerData data = GetBrakeData(vehicle.VehicleType, lvlBaggy);
             int randomVal = UnityEngine.Random.Range(1, 101);
-            // Range(1, 101) gives 1..100 and the test is strict, so a chance of 30 succeeds on
-            // rolls 1..29: 29 of 100, one less than the table value.
-            bool isSuccess = randomVal < data.chance;
+            // Range(1, 101) gives 1..100, so a chance of 30 succeeds on rolls 1..30: 30 of 100, the
+            // table value.
+            bool isSuccess = randomVal <= data.chance;
 
             // The result is decided before the UI runs; the menu only plays it out over data.time
             // seconds and then calls back.

@@ -36,11 +36,11 @@ namespace Battle_Royale
             character = null;
             itemsChanged = false;
             inited = false;
+            Boot.Get<UIEquipment>().UpdateInputEvent -= OnUpdatePikcup;
         }
 
         /// <summary>
-        /// Subscribes to the equipment UI input event on every Init; OnDespawn does not
-        /// unsubscribe.
+        /// Subscribes to the equipment UI input event on every Init; OnDespawn unsubscribes.
         /// </summary>
         public void Init(Character _character)
         {
@@ -337,6 +337,7 @@ namespace Battle_Royale
                 if (delete)
                 {
                     items.Remove(item);
+                    i--;
                 }
             }
         }

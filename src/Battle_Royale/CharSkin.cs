@@ -216,9 +216,8 @@ namespace Battle_Royale
             }
 
             float target = 0f;
-            // This only wraps values of 180 or more, so it assumes both yaws are in the 0–360
-            // range.
-            float delta = angles.y - _lastAnchor < 180f ? angles.y - _lastAnchor : angles.y - _lastAnchor - 360f;
+            // The difference is wrapped into -180..180, whatever whole turns lie between the yaws.
+            float delta = ((angles.y - _lastAnchor) % 360f + 540f) % 360f - 180f;
             if (Mathf.Abs(delta) > 4f)
             {
                 float anchor = _lastAnchor;
@@ -240,11 +239,15 @@ namespace Battle_Royale
                 return;
             }
 
-            // Only starting a reload writes WeaponState 2; ending it leaves the value for SetFire
-            // to overwrite.
+            // Starting a reload writes WeaponState 2; ending it writes back the firing state, as
+            // SetFire would, since the shoot flags may not change when the reload ends.
             if (val)
             {
                 animatorView.SetInteger(AnimHash.WeaponState, 2);
+            }
+            else
+            {
+                animatorView.SetInteger(AnimHash.WeaponState, shoot ? 1 : 0);
             }
             reload = val;
         }

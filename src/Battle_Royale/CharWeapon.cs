@@ -79,7 +79,7 @@ namespace Battle_Royale {
             return false;
         }
         /// <summary>
-        /// Returns the pooled view and clears references so a reused instance starts empty; Init
+        /// Returns the pooled views and clears references so a reused instance starts empty; Init
         /// must run again before use.
         /// </summary>
         protected override void OnDespawn() {
@@ -87,6 +87,10 @@ namespace Battle_Royale {
                 Boot.Despawn(view.gameObject, releaseUntouched: false);
             }
             view = null;
+            if (fpView != null) {
+                Boot.Despawn(fpView.gameObject, releaseUntouched: false);
+            }
+            fpView = null;
             camSlot = null;
             slot = null;
             data = null;
@@ -265,14 +269,15 @@ namespace Battle_Royale {
             // UpdateWeapon.
             this.switching = this.weapons.switchTime;
             switchDelay = weapons.switchDelay;
-            // Hiding both views first keeps the old weapon from showing during the switch delay.
-            SetNoWeapon();
             if (data == null) {
                 _character.NetSetWeapon(-1);
             } else {
                 _character.NetSetWeapon(data.weaponID);
                 SetWeaponAnim();
             }
+            // Hiding both views after SetWeaponAnim keeps the old weapon from showing during the
+            // switch delay.
+            SetNoWeapon();
 
             if(_character.IsMine) {
                 Boot.UIRoot.Battle.ShowReticle();
@@ -304,10 +309,12 @@ namespace Battle_Royale {
                 if(view != null) {
                     Boot.Despawn(view.gameObject);
                 }
+                view = null;
                 if (fpView != null)
                 {
                     Boot.Despawn(fpView.gameObject);
                 }
+                fpView = null;
                 return;
             }
             SpawnNewView(data);
@@ -658,7 +665,7 @@ namespace Battle_Royale {
                 else
                 {
                     Debug.Log(" DESPAWN == " + IsBot);
-                    Destroy(view);
+                    Destroy(view.gameObject);
                 }
                  view = null;
             }

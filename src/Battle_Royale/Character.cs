@@ -685,6 +685,7 @@ namespace Battle_Royale
         Boot.UIRoot.HideShiperAim(false);
 
       ClearCars();
+      StartEmodji -= Emodji;
 
       if (parachute != null) parachute.SetActive(false);
 
@@ -1010,7 +1011,7 @@ namespace Battle_Royale
 			}
 			else if (attacker != null)
 			{
-				if(attacker.ViewId == Boot.NetGame.SelfPlayer.Character.ViewId)
+				if(Boot.NetGame.SelfPlayer.Character != null && attacker.ViewId == Boot.NetGame.SelfPlayer.Character.ViewId)
 				{
 					if(damage > 0)
 					{
@@ -1556,7 +1557,8 @@ namespace Battle_Royale
 
       UpdateGroup();
 
-      photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, Boot.Data.Profile.emodji);
+      if (IsMine)
+        photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, Boot.Data.Profile.emodji);
     }
 
     private void ResetBody()

@@ -137,7 +137,7 @@ namespace Battle_Royale
         private void OnDisable()
         {
             m_Rigidbody.isKinematic = true;
-            wheelCollidersParent.SetActive(true);
+            wheelCollidersParent.SetActive(false);
         }
 
         private void Move()

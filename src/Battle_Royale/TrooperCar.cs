@@ -45,9 +45,10 @@ namespace Battle_Royale
 
         void LateUpdate()
         {
-            if (Character != null)
+            if (Character != null && Character.IsMine)
             {
-                // The turret follows the camera direction only while someone is seated.
+                // The turret follows the camera direction only while this client's own character
+                // is seated; other clients take it from the stream.
                 _turret.forward = Boot.CommonCamera.Forward;
                 Forward = Boot.CommonCamera.Forward;
             }

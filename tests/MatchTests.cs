@@ -474,6 +474,7 @@ namespace BattleRoyale.Tests
 			handler.HandleDeath(null, null, false);
 			Assert.Equal("dead", handled);
 		}
+
 		[Fact]
 		public void AModuleStaysOfferedWhenAnotherItemUnderThePlayerIsTakenBySomeoneElse()
 		{

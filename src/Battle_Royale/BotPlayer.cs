@@ -462,10 +462,7 @@ namespace Battle_Royale
             if (_lobbyChangeTartgetWait > 0)
             {
                 _lobbyChangeTartgetWait -= Time.deltaTime;
-                if (_target != null)
-                {
-                    return;
-                }
+                return;
             }
 
             if (Random.value > 0.15f)

@@ -71,12 +71,11 @@ namespace Battle_Royale
         private void HandleClick(Action active)
         {
             Deactivate();
-            Action callback = active;
             this.yesCB = null;
             this.noCB = null;
-            if (callback != null)
+            if (active != null)
             {
-                callback.Invoke();
+                active.Invoke();
             }
             localization.OnLanguageChanged -= InitLocalization;
             UnityEngine.Object.Destroy(gameObject);

@@ -88,7 +88,7 @@ namespace Battle_Royale
             // Needs dailyRewards to have at least _days.Count entries.
             for (int i = 0; i < _days.Count; i++)
             {
-                _days[i].SetDescription((int)days[i].value);
+                _days[i].SetDescription(days[i].value);
                 if (i < day)
                 {
                     _days[i].SetBefore();

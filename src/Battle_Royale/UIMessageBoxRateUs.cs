@@ -68,14 +68,14 @@ namespace Battle_Royale
             HandleClick(noCB);
         }
 
-        private void HandleClick(Action active)
+        private void HandleClick(Action callback)
         {
             Deactivate();
             this.yesCB = null;
             this.noCB = null;
-            if (active != null)
+            if (callback != null)
             {
-                active.Invoke();
+                callback.Invoke();
             }
             localization.OnLanguageChanged -= InitLocalization;
             UnityEngine.Object.Destroy(gameObject);

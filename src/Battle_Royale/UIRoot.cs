@@ -152,11 +152,11 @@ namespace Battle_Royale
 			}
 			set
 			{
-				MainState arg = _mainState;
+				MainState oldState = _mainState;
 				_mainState = value;
 				if (this.OnMainStateChanged != null)
 				{
-					this.OnMainStateChanged(arg, _mainState);
+					this.OnMainStateChanged(oldState, _mainState);
 				}
 			}
 		}
@@ -397,11 +397,11 @@ namespace Battle_Royale
 			}
 			set
 			{
-				MenuState arg = _menuState;
+				MenuState oldState = _menuState;
 				_menuState = value;
 				if (this.OnMenuStateChanged != null)
 				{
-					this.OnMenuStateChanged(arg, _menuState);
+					this.OnMenuStateChanged(oldState, _menuState);
 				}
 			}
 		}

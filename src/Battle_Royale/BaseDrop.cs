@@ -44,12 +44,12 @@ namespace Battle_Royale {
 
         public static void NetWorldItemDataBase(int[] raw, out bool empty) {
             empty = true;
-            int chunks = raw.Length / 4;
+            int chunks = raw.Length / DataUtils.ItemSize;
             for (int i = 0; i < chunks; ++i) {
-                ItemType itemType = (ItemType)raw[i * 4];
-                int cnt = raw[i * 4 + 1];
-                int wpnIdx = raw[i * 4 + 2];
-                int modType = raw[i * 4 + 3];
+                ItemType itemType = (ItemType)raw[i * DataUtils.ItemSize];
+                int cnt = raw[i * DataUtils.ItemSize + 1];
+                int wpnIdx = raw[i * DataUtils.ItemSize + 2];
+                int modType = raw[i * DataUtils.ItemSize + 3];
                 switch (itemType) {
                     case ItemType.Weapon: if (wpnIdx >= 0) { empty = false; }break;
                     case ItemType.Medkit: if (cnt > 0) { empty = false; }break;

@@ -221,7 +221,7 @@ namespace Battle_Royale
             if (Mathf.Abs(delta) > 4f)
             {
                 float anchor = _lastAnchor;
-                _lastAnchor += Mathf.Sign(delta) * (Mathf.Abs(delta) - 3f);
+                _lastAnchor += Mathf.Sign(delta) * (Mathf.Abs(delta) - maxHorAngle);
                 target = Mathf.Sign(_lastAnchor - anchor) * 2f;
             }
 

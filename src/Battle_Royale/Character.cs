@@ -355,7 +355,7 @@ namespace Battle_Royale
 			}
 
       _isInitedID = false;
-      GroupID = -1;
+      GroupID = DEFAULT_GROUP_ID;
       player = _player;
       _characterController = GetComponent<CharacterController>();
       _characterController.enabled = true;

@@ -43,7 +43,7 @@ namespace Battle_Royale
         {
             // Each level adds 10 to chance and removes 0.5 s from time, e.g. level 3 is 60 and 3.0
             // s; the top level has upgradeChance 0.
-            Dictionary<int, BrakerData> datas = new Dictionary<int, BrakerData>
+            Dictionary<int, BrakerData> baggyData = new Dictionary<int, BrakerData>
             {
                 {
                     0,
@@ -88,9 +88,9 @@ namespace Battle_Royale
                     }
                 }
             };
-            _data.Add(VehicleType.Baggy, datas);
+            _data.Add(VehicleType.Baggy, baggyData);
 
-            Dictionary<int, BrakerData> datas1 = new Dictionary<int, BrakerData>
+            Dictionary<int, BrakerData> jeepData = new Dictionary<int, BrakerData>
             {
                 {
                     0,
@@ -135,9 +135,9 @@ namespace Battle_Royale
                     }
                 }
             };
-            _data.Add(VehicleType.Jeep, datas1);
+            _data.Add(VehicleType.Jeep, jeepData);
 
-            Dictionary<int, BrakerData> datas3 = new Dictionary<int, BrakerData>
+            Dictionary<int, BrakerData> apcData = new Dictionary<int, BrakerData>
             {
                 {
                     0,
@@ -182,9 +182,9 @@ namespace Battle_Royale
                     }
                 }
             };
-            _data.Add(VehicleType.Apc, datas3);
+            _data.Add(VehicleType.Apc, apcData);
 
-            Dictionary<int, BrakerData> datas4 = new Dictionary<int, BrakerData>
+            Dictionary<int, BrakerData> tankData = new Dictionary<int, BrakerData>
             {
                 {
                     0,
@@ -229,7 +229,7 @@ namespace Battle_Royale
                     }
                 }
             };
-            _data.Add(VehicleType.Tank, datas4);
+            _data.Add(VehicleType.Tank, tankData);
         }
 
         public int GetSkillValue(VehicleType type)
@@ -271,10 +271,10 @@ namespace Battle_Royale
             // callback or ResetHack clears it.
             isProcess = true;
             Boot.UIRoot.MenuHack.gameObject.SetActive(true);
-            int lvlBaggy = GetUpgradeVehiclesLvl(vehicle.VehicleType);
+            int lvl = GetUpgradeVehiclesLvl(vehicle.VehicleType);
             // Throws KeyNotFoundException if the vehicle type has no table or the profile level is
             // outside 0..5.
-            BrakerData data = GetBrakeData(vehicle.VehicleType, lvlBaggy);
+            BrakerData data = GetBrakeData(vehicle.VehicleType, lvl);
             int randomVal = UnityEngine.Random.Range(1, 101);
             // Range(1, 101) gives 1..100, so a chance of 30 succeeds on rolls 1..30: 30 of 100, the
             // table value.

@@ -121,10 +121,10 @@ namespace Battle_Royale
                         break;
                         
                     case ItemType.Weapon:
-                        var _data = weapons.GetWeapon(data.weapon);
+                        var weaponData = weapons.GetWeapon(data.weapon);
                         // Slots are indexed by the weapon's SlotType cast to int, so the slots
                         // array order must follow that enum.
-                        var slot = character.Data.slots[(int) _data.slot];
+                        var slot = character.Data.slots[(int) weaponData.slot];
                         if (slot.Locked)
                         {
                             i++;
@@ -132,13 +132,13 @@ namespace Battle_Royale
                         else if (slot.LackWeapon)
                         {
                             take = true;
-                            character.Weapon.PickupWeapon(_data, data.amount);
+                            character.Weapon.PickupWeapon(weaponData, data.amount);
                             item.Data.RemoveAt(i);
                         }
                         else if (slot.weapon == data.weapon && data.amount > 0)
                         {
                             take = true;
-                            int add = character.Weapon.AddAmmo(_data.slot, data.amount);
+                            int add = character.Weapon.AddAmmo(weaponData.slot, data.amount);
                             // AddAmmo returns what did not fit; the entry keeps only that
                             // remainder and stays on the ground. For example, 30 offered with room
                             // for 20 leaves 10.
@@ -309,8 +309,8 @@ namespace Battle_Royale
                                 {
                                     continue;
                                 }
-                                var weaponData1 = weapons.GetWeapon(slot.weapon);
-                                if (weaponData1.View.availableModules.Contains(module) && !slot.modules.Contains(module))
+                                var slotWeaponData = weapons.GetWeapon(slot.weapon);
+                                if (slotWeaponData.View.availableModules.Contains(module) && !slot.modules.Contains(module))
                                 {
                                     uiEquipment.ShowPickupModule(slot.type, module);
                                 }

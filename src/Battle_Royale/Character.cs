@@ -1298,13 +1298,11 @@ namespace Battle_Royale
         return;
 
       _uiEnemy.SetHealth((float)syncHealth / syncMaxHealth);
-      float v = (float)syncJacket / (float)syncMaxJacket;
-      _uiEnemy.SetJacketHealth(v);
+      _uiEnemy.SetJacketHealth((float)syncJacket / (float)syncMaxJacket);
 
       if (player != null)
       {
-        string text = player.PlayerName;
-        _uiEnemy.SetName(text);
+        _uiEnemy.SetName(player.PlayerName);
       }
     }
 

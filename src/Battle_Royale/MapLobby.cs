@@ -21,7 +21,7 @@ namespace Battle_Royale{
 
 		protected override void OnLoad(){
 			// Music follows the setting now and on every later change through the handler below.
-			soundTrack.enabled = soundTrack.enabled = Settings.Inst.MusicActive.Bool;
+			soundTrack.enabled = Settings.Inst.MusicActive.Bool;
 			Settings.Inst.MusicActive.OnChanged += OnMusicActiveChanged;
 			// One lobby scene is chosen at random; the same index is also passed to the skin
 			// animator in InitSkin so the animation matches the scene. Throws when no objects are

@@ -209,10 +209,9 @@ namespace Battle_Royale
                 data.stats.text = "+" + lvl + "%";
                 data.stats.gameObject.SetActive(true);
             }
-            // True while a further level can be bought; it controls the buy button, despite the
-            // name.
-            bool isLock = lvl < (slotUpgradePrices.Count - 1);
-            data.upgradeButtonSector.SetActive(isLock);
+            // True while a further level can be bought; it controls the buy button.
+            bool canUpgrade = lvl < (slotUpgradePrices.Count - 1);
+            data.upgradeButtonSector.SetActive(canUpgrade);
             data.upgradeProgressController.UpdateLevels(lvl);
         }
 
@@ -232,9 +231,9 @@ namespace Battle_Royale
             {
                 data.price.text = "";
             }
-            bool isLock = lvl < max;
-            data.perText.gameObject.SetActive(isLock);
-            data.buttonSector.SetActive(isLock);
+            bool canUpgrade = lvl < max;
+            data.perText.gameObject.SetActive(canUpgrade);
+            data.buttonSector.SetActive(canUpgrade);
             data.upgradeProgressController.UpdateLevels(lvl);
         }
 
